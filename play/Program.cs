@@ -50,9 +50,9 @@ public class Session
             else if (command == "show" && words.Count == 2) Show(Find(words[1]));
             else output.WriteLine("cannot read: " + line);
         }
-        catch (Exception e) when (e is ArgumentException || e is FormatException)
+        catch (Exception e)
         {
-            output.WriteLine(e.Message);
+            output.WriteLine(e is ArgumentException || e is FormatException ? e.Message : e.GetType().Name + ": " + e.Message);
         }
     }
 
@@ -125,12 +125,16 @@ public class Session
         output.WriteLine("  Transform: position " + go.transform.position + ", rotation " + go.transform.rotation + ", scale " + go.transform.localScale);
         foreach (Component c in go.GetComponents<Component>().Where(c => !(c is Transform)))
         {
-            List<string> values = new List<string>();
+            List<string> values = new List<string>(), names = new List<string>();
             for (Type t = c.GetType(); t != typeof(Component) && t != typeof(Behaviour) && t != typeof(MonoBehaviour); t = t.BaseType)
             {
                 BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly;
-                values.AddRange(t.GetFields(flags).Select(f => f.Name + "=" + f.GetValue(c)));
-                values.AddRange(t.GetProperties(flags).Where(p => p.GetIndexParameters().Length == 0).Select(p => p.Name + "=" + p.GetValue(c)));
+                foreach (MemberInfo m in t.GetMembers(flags).Where(m => !names.Contains(m.Name)))
+                {
+                    if (m is FieldInfo f) values.Add(f.Name + "=" + f.GetValue(c));
+                    else if (m is PropertyInfo p && p.GetIndexParameters().Length == 0) values.Add(p.Name + "=" + p.GetValue(c));
+                    names.Add(m.Name);
+                }
             }
             if (c is Behaviour b) values.Insert(0, "enabled=" + b.enabled);
             output.WriteLine("  " + c.GetType().Name + ": " + string.Join(", ", values));
