@@ -31,10 +31,31 @@ public abstract class World
     protected static Movement Player { get { return Find<Movement>("PlayerParent"); } }
     protected static Camera_Stuff Cam { get { return Find<Camera_Stuff>("MainCamera"); } }
 
-    /// <summary>From the splash screen through the mode menu into arcade mode, until the camera has
-    /// closed in and the player's input is unlocked.</summary>
+    /// <summary>No portals and no ghost, for the tests of the player's own rules.</summary>
+    protected static void Quiet()
+    {
+        Find<Spawn>("Spawner").enabled = false;
+        GameObject.Find("Yuurei").SetActive(false);
+    }
+
+    /// <summary>An instance of a skeleton prefab with its body moved to the point, as a portal makes
+    /// one; its Start runs on the next frame.</summary>
+    protected static T Summon<T>(string prefab, float x, float y = 0) where T : Component
+    {
+        GameObject made = (GameObject)Object.Instantiate(Resources.Load(prefab), Vector3.zero, Quaternion.identity);
+        made.transform.GetChild(0).position = new Vector3(x, y, 0);
+        return made.transform.GetChild(0).GetComponent<T>();
+    }
+
+    protected static GameObject Prefab(string resource, string child)
+    {
+        return ((GameObject)Resources.Load(resource)).transform.Find(child).gameObject;
+    }
+
+    /// <summary>From the splash screen (any key) through the mode menu into arcade mode, until the
+    /// camera has closed in and the player's input is unlocked.</summary>
     protected void Arcade()
     {
-        Run("1", "send pressStart_ t_ChooseMode", "send pressStart_ t_ArcadeMode__HUD", "100");
+        Run("hold Return", "1", "release Return", "150", "send pressStart_ t_ChooseMode", "send pressStart_ t_ArcadeMode__HUD", "100");
     }
 }
