@@ -26,7 +26,7 @@ namespace UnityEngine
         /// <summary>Seconds since the start, in real time (sound plays in real time).</summary>
         public static float RealTime { get; private set; }
 
-        /// <summary>Empties the world: scene, levels, assets, timers, time, input and Game Jolt.</summary>
+        /// <summary>Empties the world: scene, levels, assets, timers, time, input, Game Jolt and the random seed.</summary>
         public static void Reset()
         {
             scene = new List<GameObject>();
@@ -41,6 +41,7 @@ namespace UnityEngine
             Physics.Reset();
             PlayerPrefs.Reset();
             GJAPI.Reset();
+            Random.InitState(0);
         }
 
         /// <summary>Every object of the scene, inactive ones too, in the order they were made.</summary>
