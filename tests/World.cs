@@ -16,6 +16,7 @@ public abstract class World
         File.Delete("PlayerPrefs.txt");
         session = new Session(TextWriter.Null);
         TimerScript.currentTime = 0;
+        GameJolt_API_Manager.UserVerified = false;
     }
 
     protected void Run(params string[] lines)
