@@ -172,7 +172,8 @@ namespace UnityEngine
             Each("Update");
             foreach (MonoBehaviour m in Live())
                 foreach (Coroutine c in m.coroutines.ToArray())
-                    if (m.coroutines.Contains(c) && !c.routine.MoveNext()) m.coroutines.Remove(c);
+                    if (c.fresh) c.fresh = false;
+                    else if (m.coroutines.Contains(c) && !c.routine.MoveNext()) m.coroutines.Remove(c);
 
             foreach (Action act in due.ToArray()) act();
             due.Clear();
