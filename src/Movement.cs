@@ -205,10 +205,10 @@ public class Movement : MonoBehaviour {
         else
             tO_shieldRegenCD--;
         if(energy_u_v_left > 0) {
-            energy_u_v_left--;
+            energy_u_v_left-=1.25f;
             tO_shieldRegenCD = 75;
             if (pl_S_Energy_ < pl_max_S_Energy)
-                pl_S_Energy_++;
+                pl_S_Energy_+=1.25f;
             else
                 pl_S_Energy_ = pl_max_S_Energy;
         }

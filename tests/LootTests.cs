@@ -40,9 +40,10 @@ public class LootTests : World
         Arcade();
         Quiet();
         Player.pl_S_Energy_ = 50;
+        Player.pl_S_EnergyReg = 0;
         DropOnPlayer("EnergyDrop");
         Run("14");
-        Assert.InRange(Player.pl_S_Energy_, 62.5f, 64f);
+        Assert.Equal(62.5f, Player.pl_S_Energy_);
         Assert.NotNull(GameObject.Find("Energy_PickUp_FX(Clone)"));
     }
 
