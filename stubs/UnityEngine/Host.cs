@@ -230,7 +230,7 @@ namespace UnityEngine
         public static float time { get; internal set; }
     }
 
-    public enum KeyCode { Space, Return, Escape, UpArrow, DownArrow, RightArrow, LeftArrow }
+    public enum KeyCode { UpArrow, DownArrow, RightArrow, LeftArrow }
 
     /// <summary>Buttons, keys (by KeyCode name) and mouse buttons ("mouse0") held by name, set by the host.</summary>
     public static class Input

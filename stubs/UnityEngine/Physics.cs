@@ -89,7 +89,7 @@ namespace UnityEngine
     public static class Physics
     {
         public const int DefaultRaycastLayers = ~(1 << 2);
-        public static Vector3 gravity = new Vector3(0, -9.81f, 0);
+        static readonly Vector3 gravity = new Vector3(0, -9.81f, 0);
         const float skin = 1e-3f;
 
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();

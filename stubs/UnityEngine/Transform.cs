@@ -73,7 +73,6 @@ namespace UnityEngine
 
         public void LookAt(Transform target) { rotation = Quaternion.LookRotation(target.position - position); }
 
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int index) { return children[index]; }
 
         /// <summary>A direct child by name, inactive ones too.</summary>
