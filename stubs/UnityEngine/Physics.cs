@@ -171,13 +171,14 @@ namespace UnityEngine
         {
             float dt = Time.deltaTime;
             List<Collider> all = All().ToList();
+            Dictionary<Collider, Rigidbody> bodyOf = all.ToDictionary(c => c, c => c.body);
             foreach (GameObject go in Host.Scene())
             {
                 Rigidbody body = go.GetComponent<Rigidbody>();
                 if (body == null || body.isKinematic || !go.activeInHierarchy) continue;
                 if (body.useGravity) body.velocity += gravity * dt;
-                List<Collider> own = all.Where(c => !c.isTrigger && c.body == body).ToList();
-                List<Collider> solid = all.Where(c => !c.isTrigger && c.body != body).ToList();
+                List<Collider> own = all.Where(c => !c.isTrigger && bodyOf[c] == body).ToList();
+                List<Collider> solid = all.Where(c => !c.isTrigger && bodyOf[c] != body).ToList();
                 Vector3 v = body.velocity;
                 for (int axis = 0; axis < 3; axis++)
                 {
@@ -199,17 +200,17 @@ namespace UnityEngine
                 }
                 body.velocity = v;
             }
-            Contacts(all);
+            Contacts(all, bodyOf);
         }
 
-        static void Contacts(List<Collider> all)
+        static void Contacts(List<Collider> all, Dictionary<Collider, Rigidbody> bodyOf)
         {
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
                 for (int j = i + 1; j < all.Count; j++)
                 {
                     Collider a = all[i], b = all[j];
-                    Rigidbody ra = a.body, rb = b.body;
+                    Rigidbody ra = bodyOf[a], rb = bodyOf[b];
                     if ((ra == null && rb == null) || ra == rb || !Overlap(a.bounds, b.bounds, skin)) continue;
                     now.Add((a, b));
                     bool trigger = a.isTrigger || b.isTrigger, fresh = !touching.Contains((a, b));
