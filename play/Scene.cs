@@ -149,10 +149,13 @@ public static class Scene
         Animator animator = player.AddComponent<Animator>();
         animator.AddClipEvent("Atk_Slash", true, "AE_Slash", 0.1f, 1);
         animator.AddClipEvent("Atk_Slash", true, "AE_Slash_End", 0.3f, 0);
+        animator.SetClipLength("Atk_Slash", 0.35f);
         animator.AddClipEvent("Atk_Shoot", true, "AE_Shoot", 0.1f, 0);
         animator.AddClipEvent("Atk_Shoot", true, "AE_Shoot_End", 0.4f);
+        animator.SetClipLength("Atk_Shoot", 0.45f);
         animator.AddClipEvent("Def_WallShield", true, "AE_WallShield_Start", 0.1f);
         animator.AddClipEvent("Def_WallShield", true, "AE_WallShield_End", 0.3f);
+        animator.SetClipLength("Def_WallShield", 0.35f);
         animator.AddClipEvent("playerAlive", false, "AE_Death_Start", 0f);
         animator.AddClipEvent("playerAlive", false, "AE_Death_Finish", 1f);
         animator.AddClipEvent("AirBorne", false, "AE_JumpLand", 0f);
@@ -335,14 +338,17 @@ public static class Scene
         {
             animator.AddClipEvent("Atk_Slash", true, "AE_Slash", 0.2f, 1);
             animator.AddClipEvent("Atk_Slash", true, "AE_Slash_End", 0.5f, 0);
+            animator.SetClipLength("Atk_Slash", 0.55f);
         }
         else
         {
             animator.AddClipEvent("Atk_Shoot", true, "AE_Shoot", 0.2f);
             animator.AddClipEvent("Atk_Shoot", true, "AE_Shoot_End", 0.5f);
+            animator.SetClipLength("Atk_Shoot", 0.55f);
             animator.AddClipEvent("Atk_Summon", true, "AE_Summon_Start", 0.2f);
             animator.AddClipEvent("Atk_Summon", true, "AE_Summon_End", 1.2f);
             animator.AddClipEvent("Atk_Summon", true, "AE_Summon_End_Honto", 1.6f);
+            animator.SetClipLength("Atk_Summon", 1.65f);
         }
         animator.AddClipEvent("AirBorne", false, "AE_JumpLand", 0f);
 

@@ -93,6 +93,21 @@ public class EnemyTests : World
     }
 
     [Fact]
+    public void SwordsmanStaggeredMidSlashSlashesAgain()
+    {
+        Arcade();
+        Quiet();
+        AI_Teki_Ken ken = Summon<AI_Teki_Ken>("Hone_Ken_Parent", 26);
+        for (int i = 0; i < 300 && !ken.atkSlash; i++) Run("1");
+        Run("hold BasicDefense", "20");
+        ken.status_Staggered = true;
+        ken.tO_staggered = 10;
+        Run("20", "release BasicDefense");
+        for (int i = 0; i < 300 && Player.health_d_v_left == 0; i++) Run("1");
+        Assert.Equal(12.5f, Player.health_d_v_left);
+    }
+
+    [Fact]
     public void SwordsmanShieldLightsAndRangeFollowItsState()
     {
         Arcade();

@@ -138,12 +138,18 @@ namespace UnityEngine
         Dictionary<string, object> parameters = new Dictionary<string, object>();
         List<(string param, bool value, string method, float delay, int arg)> events = new List<(string, bool, string, float, int)>();
 
+        Dictionary<string, float> lengths = new Dictionary<string, float>();
+        Dictionary<string, int> plays = new Dictionary<string, int>();
+
         public float speed { get; set; } = 1f;
 
         public void AddClipEvent(string param, bool value, string method, float delay, int arg = 0)
         {
             events.Add((param, value, method, delay, arg));
         }
+
+        /// <summary>The clip a bool turns on lasts length seconds, then plays again while the bool still holds.</summary>
+        public void SetClipLength(string param, float length) { lengths[param] = length; }
 
         public void SetFloat(string name, float value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
@@ -152,7 +158,12 @@ namespace UnityEngine
         {
             bool was = parameters.TryGetValue(name, out object old) && (bool)old;
             parameters[name] = value;
-            if (was == value) return;
+            if (was != value) Play(name, value);
+        }
+
+        void Play(string name, bool value)
+        {
+            int play = plays[name] = plays.GetValueOrDefault(name) + 1;
             foreach (var e in events)
                 if (e.param == name && e.value == value)
                     Host.At(Time.time + e.delay, this, () =>
@@ -160,12 +171,18 @@ namespace UnityEngine
                         foreach (Component c in gameObject.components.ToArray())
                             if (c is MonoBehaviour m && !m.destroyed) m.Send(e.method, e.arg);
                     });
+            if (value && lengths.TryGetValue(name, out float length))
+                Host.At(Time.time + length, this, () =>
+                {
+                    if (plays[name] == play && (bool)parameters[name]) Play(name, true);
+                });
         }
 
         internal override Component Clone()
         {
             Animator copy = (Animator)base.Clone();
             copy.parameters = new Dictionary<string, object>();
+            copy.plays = new Dictionary<string, int>();
             return copy;
         }
     }
