@@ -48,6 +48,23 @@ public class LootTests : World
     }
 
     [Fact]
+    public void RunningAfterASlidingDropPicksItUp()
+    {
+        Arcade();
+        Quiet();
+        Player.player_HP = 50;
+        GameObject drop = (GameObject)Object.Instantiate(Prefab("lootDrops_Parent", "HealthDrop"), Player.transform.position + new Vector3(2, 0.5f, 0), Quaternion.identity);
+        Run("30");
+        drop.rigidbody.velocity = new Vector3(4, 0, 0);
+        Run("axis Horizontal 1");
+        for (int i = 0; i < 100 && drop != null; i++) Run("1");
+        Assert.True(drop == null);
+        Run("15");
+        Assert.Equal(62.5f, Player.player_HP);
+        Assert.Equal(1, Player.score);
+    }
+
+    [Fact]
     public void DropsAreLeftAloneOnceThePlayerIsDead()
     {
         Arcade();

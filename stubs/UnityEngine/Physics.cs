@@ -166,12 +166,14 @@ namespace UnityEngine
             return Overlap(a, b, 0, margin) && Overlap(a, b, 1, margin) && Overlap(a, b, 2, margin);
         }
 
-        /// <summary>One fixed step: bodies fall and move, then the messages for the pairs that touch.</summary>
+        /// <summary>One fixed step: bodies fall and move, then the messages for the pairs that touch or
+        /// that stopped a body.</summary>
         internal static void Step()
         {
             float dt = Time.deltaTime;
             List<Collider> all = All().ToList();
             Dictionary<Collider, Rigidbody> bodyOf = all.ToDictionary(c => c, c => c.body);
+            HashSet<(Collider, Collider)> stopped = new HashSet<(Collider, Collider)>();
             foreach (GameObject go in Host.Scene())
             {
                 Rigidbody body = go.GetComponent<Rigidbody>();
@@ -184,26 +186,31 @@ namespace UnityEngine
                 {
                     float move = v[axis] * dt;
                     if (move == 0) continue;
+                    List<(Collider, Collider, float)> limits = new List<(Collider, Collider, float)>();
                     foreach (Collider mine in own)
                         foreach (Collider other in solid)
                         {
                             Bounds a = mine.bounds, b = other.bounds;
+                            float before = move;
                             if (Overlap(a, b, -skin)) continue;
                             if (!Overlap(a, b, (axis + 1) % 3, -skin) || !Overlap(a, b, (axis + 2) % 3, -skin)) continue;
                             if (move > 0 && a.max[axis] <= b.min[axis] + skin) move = Math.Min(move, Math.Max(0, b.min[axis] - a.max[axis]));
                             if (move < 0 && a.min[axis] >= b.max[axis] - skin) move = Math.Max(move, -Math.Max(0, a.min[axis] - b.max[axis]));
+                            if (move != before) limits.Add((mine, other, move));
                         }
                     if (move != v[axis] * dt) v[axis] = 0;
+                    foreach ((Collider mine, Collider other, float limit) in limits)
+                        if (limit == move) stopped.Add((mine, other));
                     Vector3 shift = Vector3.zero;
                     shift[axis] = move;
                     go.transform.position += shift;
                 }
                 body.velocity = v;
             }
-            Contacts(all, bodyOf);
+            Contacts(all, bodyOf, stopped);
         }
 
-        static void Contacts(List<Collider> all, Dictionary<Collider, Rigidbody> bodyOf)
+        static void Contacts(List<Collider> all, Dictionary<Collider, Rigidbody> bodyOf, HashSet<(Collider, Collider)> stopped)
         {
             HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < all.Count; i++)
@@ -211,7 +218,8 @@ namespace UnityEngine
                 {
                     Collider a = all[i], b = all[j];
                     Rigidbody ra = bodyOf[a], rb = bodyOf[b];
-                    if ((ra == null && rb == null) || ra == rb || !Overlap(a.bounds, b.bounds, skin)) continue;
+                    if ((ra == null && rb == null) || ra == rb) continue;
+                    if (!Overlap(a.bounds, b.bounds, skin) && !stopped.Contains((a, b)) && !stopped.Contains((b, a))) continue;
                     now.Add((a, b));
                     bool trigger = a.isTrigger || b.isTrigger, fresh = !touching.Contains((a, b));
                     if (trigger) Message(a, b, fresh ? "OnTriggerEnter" : "OnTriggerStay", false);
