@@ -37,10 +37,11 @@ public static class Scene
         return box;
     }
 
-    static AudioSource Sound(GameObject go, float length = 1f)
+    static AudioSource Sound(GameObject go, float length = 1f, bool playOnAwake = false)
     {
         AudioSource source = go.AddComponent<AudioSource>();
         source.clip = new AudioClip { name = go.name, length = length };
+        source.playOnAwake = playOnAwake;
         return source;
     }
 
@@ -75,8 +76,8 @@ public static class Scene
         stuff.Global_Music_v = 1;
         cam.AddComponent<Animation>();
         cam.AddComponent<FadeInAudio>().fade = 1;
-        Sound(Make("ThemeMusic", cam, tag: "Music_Sound"), 60).loop = true;
-        Sound(Make("InGameMusic", cam, tag: "Music_Sound"), 60).loop = true;
+        Sound(Make("ThemeMusic", cam, tag: "Music_Sound"), 60, true).loop = true;
+        Sound(Make("InGameMusic", cam, tag: "Music_Sound"), 60, true).loop = true;
         Sound(Make("MenuSFX", cam), 0.5f);
         Make("gpCam_Hazu", null, 20, 2.5f, -10);
 
@@ -114,7 +115,7 @@ public static class Scene
         Make("HUD_Dash CD", hud).AddComponent<Image>();
         Make("HUD_WallShield CD", hud).AddComponent<Image>();
 
-        Sound(Make("AmbientSound", null, tag: "Ambient_Sound"), 60).loop = true;
+        Sound(Make("AmbientSound", null, tag: "Ambient_Sound"), 60, true).loop = true;
         Make("GameJolt").AddComponent<GameJolt_API_Manager>();
 
         Box(Make("MainLandCol", null, 21, -1, 0, "Terrain", Terrain), new Vector3(50, 2, 6));
@@ -204,7 +205,7 @@ public static class Scene
 
         GameObject torch = Make("Torch", null, -70, 0.5f, 0);
         torch.AddComponent<ParticleSystem>().startColor = new Color(1, 0.5f, 0.1f, 0.2f);
-        Sound(torch, 5).loop = true;
+        Sound(torch, 5, true).loop = true;
         torch.AddComponent<Light>();
         ParticleHelper helper = torch.AddComponent<ParticleHelper>();
         helper.varyAlpha = helper.varyEmission = helper.varyIntensity = helper.varyRange = true;
@@ -242,7 +243,7 @@ public static class Scene
         foreach (string name in new[] { "Energy_PickUp_FX", "Health_PickUp_FX", "Hit_FX_shou", "Shield_Hit_FX_shou", "Player_Hit_FX_shou" })
         {
             GameObject burst = Make(name, fx);
-            Sound(burst, 0.5f);
+            Sound(burst, 0.5f, true);
             burst.AddComponent<ParticleSystem>().loop = false;
             burst.AddComponent<Temp_Particle>();
         }
@@ -252,7 +253,7 @@ public static class Scene
 
         GameObject explosion = Make("Explosion_LightBolt_FX", fx);
         explosion.AddComponent<Explosion>();
-        Sound(explosion, 1);
+        Sound(explosion, 1, true);
         explosion.AddComponent<Light>();
         explosion.AddComponent<Fade_>();
 
@@ -260,7 +261,7 @@ public static class Scene
         {
             GameObject bolt = Make(name, fx, layer: Projectile);
             bolt.AddComponent<Projectile>();
-            Sound(bolt, 0.5f);
+            Sound(bolt, 0.5f, true);
             Body(bolt, false);
             Box(bolt, new Vector3(0.4f, 0.4f, 0.4f), trigger: true);
         }

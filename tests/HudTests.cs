@@ -17,9 +17,10 @@ public class HudTests : World
         Vector3 wanted = Player.transform.position + Cam.follow_Offset_Pos;
         Assert.True((Cam.transform.position - wanted).magnitude <= 0.1f);
         Assert.False(Player._InputLocked);
-        Assert.Equal(Cam.inGame_v, Find<AudioSource>("InGameMusic").volume);
         Assert.True(Cam.inGame_v > 0.9f);
+        Assert.Equal(Mathf.Min(Cam.inGame_v, 1), Find<AudioSource>("InGameMusic").volume);
         Assert.Equal(0f, Find<AudioSource>("ThemeMusic").volume);
+        Assert.True(Find<AudioSource>("InGameMusic").isPlaying);
     }
 
     [Fact]

@@ -20,7 +20,9 @@ public class LootTests : World
         DropOnPlayer("HealthDrop");
         Run("1");
         Assert.Null(GameObject.Find("HealthDrop(Clone)"));
-        Assert.Equal(0.5f, Find<AudioSource>("Health_PickUp_FX(Clone)").volume);
+        AudioSource sound = Find<AudioSource>("Health_PickUp_FX(Clone)");
+        Assert.Equal(0.5f, sound.volume);
+        Assert.True(sound.isPlaying);
         Text one = Find<floatingTexts_>("ScoreText_Canvas(Clone)").transform.GetChild(0).GetComponent<Text>();
         Assert.Equal("1", one.text);
         float y = one.transform.position.y;

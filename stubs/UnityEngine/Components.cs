@@ -19,11 +19,13 @@ namespace UnityEngine
     /// <summary>Plays its clip for the clip's length (for good when looping), in real time.</summary>
     public class AudioSource : Behaviour
     {
-        float startAt = float.NaN;
+        float startAt = float.NaN, level = 1f;
 
-        public float volume { get; set; } = 1f;
+        public float volume { get { return level; } set { level = Mathf.Clamp01(value); } }
         public AudioClip clip { get; set; }
         public bool loop { get; set; }
+        /// <summary>Starts playing when its object wakes.</summary>
+        public bool playOnAwake { get; set; }
 
         public void Play() { PlayDelayed(0); }
         public void PlayDelayed(float delay) { startAt = Host.RealTime + delay; }

@@ -104,6 +104,7 @@ namespace UnityEngine
             go.awake = true;
             foreach (Component c in go.components.ToArray())
                 if (c is MonoBehaviour m) m.Wake();
+                else if (c is AudioSource a && a.playOnAwake) a.Play();
         }
 
         internal static void Disable(GameObject root)
