@@ -47,7 +47,7 @@ public class Session
             else if (command == "mouse" && words.Count == 3) Input.mousePosition = new Vector3(Number(words[1]), Number(words[2]), 0);
             else if (command == "send" && words.Count >= 3) Send(Find(words[1]), words[2], words.Skip(3).ToArray());
             else if (command == "set" && words.Count == 4) Set(Find(words[1]), words[2], words[3]);
-            else if (command == "show" && words.Count == 2) Show(Find(words[1]));
+            else if (command == "show" && words.Count == 2) Show(words[1]);
             else output.WriteLine("cannot read: " + line);
         }
         catch (Exception e)
@@ -117,6 +117,22 @@ public class Session
             return;
         }
         throw new ArgumentException(go.name + " has no " + member);
+    }
+
+    /// <summary>The object of that name, else the static fields and properties of the engine or game
+    /// type of that name.</summary>
+    void Show(string name)
+    {
+        Type type = new[] { typeof(Time).Assembly, typeof(Movement).Assembly }.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name);
+        if (GameObject.Find(name) != null || Host.Scene().Any(go => go.name == name) || type == null)
+        {
+            Show(Find(name));
+            return;
+        }
+        BindingFlags flags = BindingFlags.Static | BindingFlags.Public;
+        IEnumerable<string> values = type.GetFields(flags).Select(f => f.Name + "=" + f.GetValue(null))
+            .Concat(type.GetProperties(flags).Where(p => p.GetIndexParameters().Length == 0).Select(p => p.Name + "=" + p.GetValue(null)));
+        output.WriteLine(type.Name + ": " + string.Join(", ", values));
     }
 
     void Show(GameObject go)

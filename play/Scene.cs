@@ -94,8 +94,8 @@ public static class Scene
         foreach (string kind in new[] { "SFX", "Ambient", "Music" })
         {
             Slider slider = Make(kind + " Slider", settings).AddComponent<Slider>();
-            slider.maxValue = 10;
-            slider.value = 10;
+            slider.maxValue = 1;
+            slider.value = 1;
             GameObject label = Make(kind + " Value", settings);
             label.AddComponent<updateValue>().text = label.AddComponent<Text>();
         }

@@ -61,17 +61,17 @@ public class MenuTests : World
     [Fact]
     public void SlidersSetTheirSourcesAndTheToggleTheScreen()
     {
-        Run("1", "set \"SFX Slider\" value 5", "send pressStart_ value_Applying \"SFX Slider\"");
+        Run("1", "set \"SFX Slider\" value 0.5", "send pressStart_ value_Applying \"SFX Slider\"");
         Assert.Equal(0.5f, Cam.Global_SFX_v);
         Assert.Equal(0.5f, Find<AudioSource>("MenuSFX").volume);
         Assert.Equal(0.5f, Find<AudioSource>("Weapon").volume);
         Assert.Equal(1f, Find<AudioSource>("AmbientSound").volume);
 
-        Run("set \"Ambient Slider\" value 3", "send pressStart_ value_Applying \"Ambient Slider\"");
+        Run("set \"Ambient Slider\" value 0.3", "send pressStart_ value_Applying \"Ambient Slider\"");
         Assert.Equal(0.3f, Find<AudioSource>("AmbientSound").volume, 5);
         Assert.Equal(0.5f, Find<AudioSource>("MenuSFX").volume);
 
-        Run("set \"Music Slider\" value 2", "send pressStart_ value_Applying \"Music Slider\"", "1");
+        Run("set \"Music Slider\" value 0.2", "send pressStart_ value_Applying \"Music Slider\"", "1");
         Assert.Equal(0.2f, Cam.Global_Music_v, 5);
         Assert.Equal(Cam.theme_v * 0.2f, Find<AudioSource>("ThemeMusic").volume, 5);
 
