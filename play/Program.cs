@@ -124,7 +124,7 @@ public class Session
     void Show(string name)
     {
         Type type = new[] { typeof(Time).Assembly, typeof(Movement).Assembly }.SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == name);
-        if (GameObject.Find(name) != null || Host.Scene().Any(go => go.name == name) || type == null)
+        if (type == null || Host.Scene().Any(go => go.name == name))
         {
             Show(Find(name));
             return;
