@@ -155,20 +155,21 @@ public class AI_Enemy : MonoBehaviour {
 
 	void AI_SmoothGFX () {
 		AI_healthAnchor.transform.localScale = new Vector3(1, AI_health/maxHealth, 1);
-		_ghosty.renderer.material.color = new Color(Mathf.Lerp(255, mColor.r, (Mathf.Abs(tO_staggered-6)*2)/12), mColor.g, mColor.b);
+		_ghosty.renderer.material.color = new Color(Mathf.Lerp(1, mColor.r, (Mathf.Abs(tO_staggered-6)*2)/12f), mColor.g, mColor.b);
 	}
 
 	void FixedUpdate () {
 		Status_Effects ();
-		if (! status_Staggered) {mP = true;} else {
+		if (! status_Staggered) {mP = true;
+			if (st_cd > 0) {
+				st_cd--;	
+			} else {st_cd = 0;}
+		} else {
 			mP = false;
 
 			if (tO_staggered <= 0) {
 				status_Staggered = false;
 				hurt = false;
-				if (st_cd > 0) {
-					st_cd--;	
-				} else {st_cd = 0;}
 			}
 
 			AI_StatusPhysics();

@@ -280,7 +280,7 @@ public class AI_Teki_Ken : MonoBehaviour
             tO_shieldRegenCD--;
         }
 
-        if (energy_d_v_left >= 0)
+        if (energy_d_v_left > 0)
         {
             energy_d_v_left--;
             tO_shieldRegenCD = 100;
@@ -559,6 +559,7 @@ public class AI_Teki_Ken : MonoBehaviour
 
         if (hitColliders.Length != 0)
         {
+            pl_proj_Near = false;
             foreach(Collider c in hitColliders)
             {
                 if (c.tag == "Player_Projectile")
@@ -744,7 +745,7 @@ public class AI_Teki_Ken : MonoBehaviour
 
                 
                 //Target SnapBack code vvv
-                if (!Physics.Raycast(WayPoint + Vector3.up * 0.5f, Vector3.down, out rh, 1.0f, mask_floatingLands.value))
+                if (Physics.Raycast(WayPoint + Vector3.up * 0.5f, Vector3.down, out rh, 1.0f, mask_floatingLands.value))
                 {
                     WayPoint.y = rh.point.y;
                 }
@@ -981,7 +982,7 @@ public class AI_Teki_Ken : MonoBehaviour
 
             C_script.CurrentTeki_Count--;
 
-            int maxDrops = Random.Range(1, 2);
+            int maxDrops = Random.Range(1, 3);
             for (int i = 0; i < maxDrops; i++)
             {
                 Instantiate(lootDrop_List[
@@ -1009,7 +1010,7 @@ public class AI_Teki_Ken : MonoBehaviour
         hud_Stats.transform.rotation = Quaternion.Euler(0, 180, 0);
         AI_healthAnchor.GetComponent<Image>().fillAmount = AI_health / maxHealth;
         AI_energyAnchor.GetComponent<Image>().fillAmount = AI_S_Energy_ / AI_max_S_Energy;
-        skin.renderer.material.color = new Color(Mathf.Lerp(255, mC.r, (float)(Mathf.Abs(tO_staggered - 6) * 2 / 12)), mC.g, mC.b);
+        skin.renderer.material.color = new Color(Mathf.Lerp(1, mC.r, (float)(Mathf.Abs(tO_staggered - 6) * 2 / 12f)), mC.g, mC.b);
         AI_Wr_script.light.intensity = Mathf.Lerp(0f, 2f, (float)tO_wLight / (14.0f * AnimSpd));
 
     }

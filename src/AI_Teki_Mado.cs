@@ -194,7 +194,7 @@ public class AI_Teki_Mado : MonoBehaviour {
 		if (tO_shieldRegenCD < 0) {
 			regen(AI_min_S_Energy, AI_max_S_Energy, ref AI_S_Energy_, AI_S_EnergyReg*0.06f, "increase");
 		} else tO_shieldRegenCD--;
-		if (energy_d_v_left >= 0)
+		if (energy_d_v_left > 0)
 	   {energy_d_v_left--;
 	   tO_shieldRegenCD = 100;
 		   if (AI_S_Energy_ > 0) {
@@ -326,7 +326,7 @@ public class AI_Teki_Mado : MonoBehaviour {
 		}
 		rngDef = UnityEngine.Random.Range (0, 3);
 		Collider[] nearColliders = (Physics.OverlapSphere(transform.position, defRange + 2, mask_proj_defRange.value));
-		if (nearColliders.Length != 0) { foreach (Collider col in nearColliders) if (col.tag == "Player_Projectile") pl_proj_Near = true; }
+		if (nearColliders.Length != 0) { pl_proj_Near = false; foreach (Collider col in nearColliders) if (col.tag == "Player_Projectile") pl_proj_Near = true; }
 		else pl_proj_Near = false;
 		if (pl_proj_Near) {AI_inDanger = true; tO_DangerCD = 25;}
 		else { if (tO_DangerCD >= 0) tO_DangerCD--;if (tO_DangerCD == 0) AI_inDanger = false;}
@@ -404,7 +404,7 @@ public class AI_Teki_Mado : MonoBehaviour {
 					
 				}
 				
-				if (!Physics.Raycast (WayPoint + Vector3.up * 0.5f, Vector3.down, out rh, 1f, mask_floatingLands)) WayPoint.y = rh.point.y;
+				if (Physics.Raycast (WayPoint + Vector3.up * 0.5f, Vector3.down, out rh, 1f, mask_floatingLands)) WayPoint.y = rh.point.y;
 				WayPoint_reached = false;
 			}
 			
@@ -512,7 +512,7 @@ public class AI_Teki_Mado : MonoBehaviour {
 		hud_Stats.transform.rotation = Quaternion.Euler(0,180,0);
 		AI_healthAnchor.GetComponent<Image> ().fillAmount = AI_health / maxHealth;
 		AI_energyAnchor.GetComponent<Image> ().fillAmount = AI_S_Energy_ / AI_max_S_Energy;
-		skin.renderer.material.color = new Color(Mathf.Lerp(255 ,mC.r, (float) (Mathf.Abs(tO_staggered - 6)* 2 / 12)), mC.g, mC.b);
+		skin.renderer.material.color = new Color(Mathf.Lerp(1 ,mC.r, (float) (Mathf.Abs(tO_staggered - 6)* 2 / 12f)), mC.g, mC.b);
 		AI_Wr_script.light.intensity = Mathf.Lerp (0, 2, (float) tO_wLight / (16 * AnimSpd));
 		AI_Wr_script.light.range  = Mathf.Lerp (0, 2, (float) tO_wLight / (16 * AnimSpd));
 	}

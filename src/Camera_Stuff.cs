@@ -79,7 +79,7 @@ public class Camera_Stuff : MonoBehaviour {
 				
 		}
 			
-		transform.rotation = Quaternion.Lerp(start_Rot, transform.rotation, Time.deltaTime);
+		transform.rotation = Quaternion.Lerp(transform.rotation, start_Rot, Time.deltaTime);
 	}
 	
 	void FixedUpdate () {
@@ -91,17 +91,20 @@ public class Camera_Stuff : MonoBehaviour {
 				transform.position = start_Pos;
 			}	
 			cam_Follow_Player();
-			if (Input.GetButtonDown("Pause")){
-				if (M_script.playerAlive){	
-					Splash_Script.t_PauseMenu();
-				}else{
-					M_script.GameOver = true;
-				}
-			}
 			
 		}else{ if (!animation.isPlaying)cam_ReturnToStart();}
 		
 		HandleMusic();
+	}
+	
+	void Update () {
+		if (gameplayON && Time.timeScale > 0 && Input.GetButtonDown("Pause")){
+			if (M_script.playerAlive){	
+				Splash_Script.t_PauseMenu();
+			}else{
+				M_script.GameOver = true;
+			}
+		}
 	}
 	
 	void HandleMusic(){

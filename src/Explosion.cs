@@ -27,7 +27,7 @@ public class Explosion : MonoBehaviour {
 	
 	void Update () {
 		
-		tO_volume -= Time.deltaTime * 1.85f * CS.Global_SFX_v;
+		tO_volume -= Time.deltaTime * 1.85f;
 		
 		if (tO_volume <= 1) {
 			audio.volume = tO_volume * CS.Global_SFX_v;

@@ -15,7 +15,7 @@ public class Movement : MonoBehaviour {
     //flt_privates
     //flt_meters
     public float pl_min_S_Energy = 0f, pl_max_S_Energy = 100f, pl_S_Energy_ = 100f, pl_S_EnergyReg = 5f;
-    public float player_HP = 500f, maxHP = 100f;
+    public float player_HP = 100f, maxHP = 100f;
     //cooldown_Times
     public float skillDash_CoolDown_ = 1.25f;
     public float wallShield_CoolDown_ = 1.5f;
@@ -425,11 +425,11 @@ public class Movement : MonoBehaviour {
             playerShield.renderer.material.color = Color.Lerp(grace_Col, mC, Mathf.Abs(Mathf.Abs((st_cd - 60 / 2)) - 15) * 2 * 2 / 60);
         }
         else {
-            playerSkin.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14);
-            playerHair.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14);
-            playerSkirt.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14);
-            playerScythe.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14);
-            playerShield.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14);
+            playerSkin.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14f);
+            playerHair.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14f);
+            playerSkirt.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14f);
+            playerScythe.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14f);
+            playerShield.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14f);
         }
         Wr_script.light.intensity = Mathf.Lerp(0, 2, ((float)tO_wLight / (14 * (float)AnimSpd)));
     }

@@ -12,7 +12,7 @@ public class WallShield : MonoBehaviour {
 	
 	
 	public float f = -1;
-	float c_v = 255;
+	float c_v = 1;
 	
 	void Start () {
 		wallHealth = max_wallHealth;
@@ -32,9 +32,8 @@ public class WallShield : MonoBehaviour {
 			transform.localScale = Vector3.one;
 		}
 		if(tO_intoPosition > 5){
-				// Past 5 s the tint factor c_v drops by 255·(1 − deltaTime) each step, e.g. 249.9
-				// at a 0.02 s step.
-				c_v -= Mathf.Lerp(255, 0, Time.deltaTime);
+				// Past 5 s the tint factor c_v fades from 1 to 0 by 5.5 s, e.g. 0.5 at 5.25 s.
+				c_v = Mathf.Lerp(1, 0, (tO_intoPosition - 5) * 2);
 				renderer.material.color = Color.yellow * c_v;
 			transform.GetChild(0).particleSystem.startColor = Color.yellow * c_v;
 		}

@@ -108,6 +108,14 @@ public class CombatTests : World
             Object.Destroy(shielded.transform.parent.gameObject);
             Run("60");
         }
+
+        Run("set \"SFX Slider\" value 0", "send pressStart_ value_Applying \"SFX Slider\"");
+        AI_Teki_Ken late = StillKen(35);
+        ((GameObject)Object.Instantiate(blast, new Vector3(29, 0.5f, 0), Quaternion.identity)).GetComponent<Explosion>().mask_Explosion_ = 1 << Scene.Enemy;
+        Run("10");
+        late.transform.position = new Vector3(30, 0, 0);
+        Run("2");
+        Assert.Equal(0f, late.health_d_v_left);
     }
 
     [Fact]
@@ -118,7 +126,6 @@ public class CombatTests : World
         Run("hold WallShield", "1", "release WallShield", "10");
         WallShield wall = Find<WallShield>("WallShield(Clone)");
         Assert.True(wall.transform.localScale.x < 0.5f);
-        Color color = wall.renderer.material.color;
 
         Run("hold WallShield", "1", "release WallShield", "30");
         Assert.Equal(1f, wall.transform.localScale.x);
@@ -126,7 +133,7 @@ public class CombatTests : World
         Assert.Equal(60f, Player.pl_S_Energy_);
 
         Run("225");
-        Assert.NotEqual(color, wall.renderer.material.color);
+        Assert.InRange(wall.renderer.material.color.r, 0.1f, 0.9f);
         Assert.True(wall.collider.enabled);
         Run("20");
         Assert.True(wall == null);

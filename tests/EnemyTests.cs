@@ -141,7 +141,7 @@ public class EnemyTests : World
         Assert.Equal(0, Cam.CurrentTeki_Count);
         Assert.Equal(10f, Player.score_u_v_left, 0);
         Assert.Equal("10", Find<floatingTexts_>("ScoreText_Canvas(Clone)").GetComponentsInChildren<Text>()[0].text);
-        Assert.Equal(1, Count("HealthDrop(Clone)") + Count("EnergyDrop(Clone)"));
+        Assert.InRange(Count("HealthDrop(Clone)") + Count("EnergyDrop(Clone)"), 1, 2);
         Assert.Equal(GameObject.Find("Parent_Inst").transform, GameObject.Find("Ken_Pieces_Parent(Clone)").transform.parent);
     }
 
@@ -207,11 +207,14 @@ public class EnemyTests : World
     }
 
     [Fact]
-    public void GhostJumpsAtAGap()
+    public void GhostStillJumpsAtAGapAfterAStagger()
     {
         Arcade();
         Find<Spawn>("Spawner").enabled = false;
         AI_Enemy ghost = Find<AI_Enemy>("Yuurei");
+        ghost.status_Staggered = true;
+        ghost.tO_staggered = 12;
+        Run("30");
         ghost.transform.position = new Vector3(11, 5.5f, 0);
         Run("2");
         ghost.AI_goal = "MoveRight";
