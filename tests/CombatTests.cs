@@ -95,13 +95,14 @@ public class CombatTests : World
         Assert.True(ken.status_Staggered);
 
         GameObject blast = Prefab("Special_FX", "Explosion_LightBolt_FX");
+        void Blast() { ((GameObject)Object.Instantiate(blast, new Vector3(29, 0.5f, 0), Quaternion.identity)).GetComponent<Explosion>().mask_Explosion_ = 1 << Scene.Enemy; }
         foreach (float facing in new[] { -1f, 1f })
         {
             AI_Teki_Ken shielded = StillKen(30);
             shielded.def_Shield = true;
             shielded.facing = facing;
             float energy = shielded.energy_d_v_left;
-            ((GameObject)Object.Instantiate(blast, new Vector3(29, 0.5f, 0), Quaternion.identity)).GetComponent<Explosion>().mask_Explosion_ = 1 << Scene.Enemy;
+            Blast();
             Run("2");
             Assert.Equal(facing < 0 ? energy + 15 : energy, shielded.energy_d_v_left);
             Assert.Equal(facing < 0 ? 0f : 15f, shielded.health_d_v_left);
@@ -111,7 +112,7 @@ public class CombatTests : World
 
         Run("set \"SFX Slider\" value 0", "send pressStart_ value_Applying \"SFX Slider\"");
         AI_Teki_Ken late = StillKen(35);
-        ((GameObject)Object.Instantiate(blast, new Vector3(29, 0.5f, 0), Quaternion.identity)).GetComponent<Explosion>().mask_Explosion_ = 1 << Scene.Enemy;
+        Blast();
         Run("10");
         late.transform.position = new Vector3(30, 0, 0);
         Run("2");
