@@ -1010,8 +1010,8 @@ public class AI_Teki_Ken : MonoBehaviour
         hud_Stats.transform.rotation = Quaternion.Euler(0, 180, 0);
         AI_healthAnchor.GetComponent<Image>().fillAmount = AI_health / maxHealth;
         AI_energyAnchor.GetComponent<Image>().fillAmount = AI_S_Energy_ / AI_max_S_Energy;
-        skin.renderer.material.color = new Color(Mathf.Lerp(1, mC.r, (float)(Mathf.Abs(tO_staggered - 6) * 2 / 12f)), mC.g, mC.b);
-        AI_Wr_script.light.intensity = Mathf.Lerp(0f, 2f, (float)tO_wLight / (14.0f * AnimSpd));
+        skin.renderer.material.color = new Color(Mathf.Lerp(1, mC.r, Mathf.Abs(tO_staggered - 6) * 2 / 12f), mC.g, mC.b);
+        AI_Wr_script.light.intensity = Mathf.Lerp(0f, 2f, tO_wLight / (14.0f * AnimSpd));
 
     }
 

@@ -149,17 +149,17 @@ public class AI_Teki_Mado : MonoBehaviour {
 		AI_Wr_script = GetComponentsInChildren<AI_Weapon> ()[0];
 		
 		AI_sL_script = GetComponentsInChildren<AI_Shield> () [0]; 
-		 HealthDrop = ((Resources.Load("lootDrops_Parent")as GameObject).transform.FindChild("HealthDrop") as Transform).gameObject;
-		 EnergyDrop = ((Resources.Load("lootDrops_Parent")as GameObject).transform.FindChild("EnergyDrop") as Transform).gameObject;
+		 HealthDrop = (Resources.Load("lootDrops_Parent")as GameObject).transform.FindChild("HealthDrop").gameObject;
+		 EnergyDrop = (Resources.Load("lootDrops_Parent")as GameObject).transform.FindChild("EnergyDrop").gameObject;
 
 		C_script = GameObject.Find("MainCamera").GetComponent<Camera_Stuff>();
 		
-		obj_Mado_Broken_Apart = (GameObject) (Resources.Load("Mado_Pieces_Parent") as GameObject);
+		obj_Mado_Broken_Apart = Resources.Load("Mado_Pieces_Parent") as GameObject;
 
 		lootDrop_List.Add(EnergyDrop);
 		lootDrop_List.Add(HealthDrop);
 
-		skin = (transform.GetChild(0).GetChild(0) as Transform).gameObject;
+		skin = transform.GetChild(0).GetChild(0).gameObject;
 		M_script = GameObject.Find("PlayerParent").GetComponent<Movement>();
 		grounded = false;
 		tor = gameObject.GetComponent<Animator> ();
@@ -167,10 +167,10 @@ public class AI_Teki_Mado : MonoBehaviour {
 		AI_goal = "MoveLeft";
 		rngJump = UnityEngine.Random.Range (0, 3);
 		mC = skin.renderer.material.color;
-		AI_healthAnchor = ((transform.FindChild ("HUD_Canvas").FindChild ("Health Back").GetChild (0)) as Transform).gameObject;
-		AI_energyAnchor = ((transform.FindChild ("HUD_Canvas").FindChild ("Energy Back").GetChild (0)) as Transform).gameObject;
-		SFX_Jump = (transform.FindChild("SFX_").FindChild("SFX_Jump") as Transform).gameObject;
-		hud_Stats = (transform.FindChild("HUD_Canvas") as Transform).gameObject;
+		AI_healthAnchor = transform.FindChild ("HUD_Canvas").FindChild ("Health Back").GetChild (0).gameObject;
+		AI_energyAnchor = transform.FindChild ("HUD_Canvas").FindChild ("Energy Back").GetChild (0).gameObject;
+		SFX_Jump = transform.FindChild("SFX_").FindChild("SFX_Jump").gameObject;
+		hud_Stats = transform.FindChild("HUD_Canvas").gameObject;
 		 
 		dest_Vec = -(transform.position) + M_script.transform.position;
 		tor.speed = AnimSpd;
@@ -183,7 +183,7 @@ public class AI_Teki_Mado : MonoBehaviour {
 		WayPoint_reached = false;
 	}
 	void AE_Default_(){prPotential_Combo_Basic = 0;pr_Combo_Basic = 0;atkShoot = false;atkSpd_Vel=0;tO_wLight = 0;AI_Wr_script.light.enabled = false;AI_Wr_script.enabled = false; atkSummon = false;}
-	void AE_JumpLand() {((SFX_Jump.transform.GetChild(1) as Transform).audio as AudioSource).Play();}
+	void AE_JumpLand() {SFX_Jump.transform.GetChild(1).audio.Play();}
 	void AE_Summon_Start(){ImaSummoning = true;_last_summon_script = AI_Wr_script.Summon_(mask_floatingLands.value);}
 	void AE_Summon_End(){_last_summon_script._release = true; atkSummon = false;}
 	void AE_Summon_End_Honto() {ImaSummoning = false; atkSummon = false;}
@@ -271,8 +271,8 @@ public class AI_Teki_Mado : MonoBehaviour {
 			float distance_ = 200f;
 			foreach (Collider col in floatingLandsColliders)
 			{
-				if (col.transform.position.y < transform.position.y && (GameObject)col.gameObject != localLand) {
-					if ((Mathf.Abs(col.transform.position.x - localLand.transform.position.x) > localLand.collider.bounds.extents.x * 1.1f) || ((GameObject)col.gameObject == main_land)) {
+				if (col.transform.position.y < transform.position.y && col.gameObject != localLand) {
+					if ((Mathf.Abs(col.transform.position.x - localLand.transform.position.x) > localLand.collider.bounds.extents.x * 1.1f) || (col.gameObject == main_land)) {
 						if (Vector2.Distance(col.transform.position, transform.position) < distance_) {
 							if (closestLand != M_script.gameObject) {
 								if (Mathf.Abs(col.transform.position.x - M_script.transform.position.x) < Mathf.Abs(closestLand.transform.position.x - M_script.transform.position.x)) {
@@ -378,8 +378,8 @@ public class AI_Teki_Mado : MonoBehaviour {
 				else {tO_strafe_Right--; AI_goal = "MoveRight";}
 			}
 			
-			else {if (dest_Vec.x > 0) {tO_strafe_Left = (int)UnityEngine.Random.Range(6, 20); tO_standby = (int)UnityEngine.Random.Range(8, 30); strafe = true; AI_goal = "MoveLeft";}
-				else {tO_strafe_Right = (int)UnityEngine.Random.Range(6, 20);tO_standby = (int)UnityEngine.Random.Range(8, 30); strafe = true; AI_goal = "MoveRight";}
+			else {if (dest_Vec.x > 0) {tO_strafe_Left = UnityEngine.Random.Range(6, 20); tO_standby = UnityEngine.Random.Range(8, 30); strafe = true; AI_goal = "MoveLeft";}
+				else {tO_strafe_Right = UnityEngine.Random.Range(6, 20);tO_standby = UnityEngine.Random.Range(8, 30); strafe = true; AI_goal = "MoveRight";}
 			
 			}
 		}
@@ -463,7 +463,7 @@ public class AI_Teki_Mado : MonoBehaviour {
 		
 		if (!AI_moveJump) { if (moveJump == 1) moveJump = 2; else if (moveJump == 2) {moveJump = 3;} else if (moveJump == 3) moveJump = 0;}
 		if (AI_moveJump &&  moveJump == 1) moveJump = 2;
-		if (AI_moveJump) {if (moveJump == 0) moveJump = 1; if (!_jumped) ((SFX_Jump.transform.GetChild(0) as Transform).audio as AudioSource).PlayDelayed(0.05f);}
+		if (AI_moveJump) {if (moveJump == 0) moveJump = 1; if (!_jumped) SFX_Jump.transform.GetChild(0).audio.PlayDelayed(0.05f);}
 		if (AI_moveRight) {
 			if (!def_Shield && !strafe) turn = "right";
 			moveRight = true;
@@ -493,15 +493,15 @@ public class AI_Teki_Mado : MonoBehaviour {
 			if (M_script.playerAlive) {
 				M_script.score_u_v_left += 15;
 				GameObject scoretext  = Instantiate(M_script.obj_ScoreText_Canvas, transform.position + Vector3.up * 0.75f * collider.bounds.extents.y, M_script.obj_ScoreText_Canvas.transform.rotation) as GameObject;
-				(scoretext.transform.GetChild(0) as Transform).GetComponent<Text>().text = "15";
+				scoretext.transform.GetChild(0).GetComponent<Text>().text = "15";
 			}
 			C_script.CurrentTeki_Count -= 1;
 			
 			for (int ins = 0; ins < UnityEngine.Random.Range(2,4); ins++)
-			 Instantiate ((GameObject)(lootDrop_List[UnityEngine.Random.Range(0,lootDrop_List.Count)] as GameObject), transform.position + Vector3.up * collider.bounds.extents.y, Quaternion.Euler(Vector3.zero));
+			 Instantiate (lootDrop_List[UnityEngine.Random.Range(0,lootDrop_List.Count)] as GameObject, transform.position + Vector3.up * collider.bounds.extents.y, Quaternion.Euler(Vector3.zero));
 			
 			GameObject explosion  = Instantiate(obj_Mado_Broken_Apart, transform.position, transform.rotation) as GameObject;
-			Transform[] explosion_Children = (explosion.transform.GetChild(0) as Transform).GetComponentsInChildren<Transform>();
+			Transform[] explosion_Children = explosion.transform.GetChild(0).GetComponentsInChildren<Transform>();
 			foreach (Transform bodyPiece in explosion_Children) if (bodyPiece.rigidbody != null) bodyPiece.rigidbody.AddExplosionForce(10, transform.position, 3, 10);
 			explosion.transform.parent = GameObject.Find("Parent_Inst").transform;
 			Destroy(transform.parent.gameObject);
@@ -512,9 +512,9 @@ public class AI_Teki_Mado : MonoBehaviour {
 		hud_Stats.transform.rotation = Quaternion.Euler(0,180,0);
 		AI_healthAnchor.GetComponent<Image> ().fillAmount = AI_health / maxHealth;
 		AI_energyAnchor.GetComponent<Image> ().fillAmount = AI_S_Energy_ / AI_max_S_Energy;
-		skin.renderer.material.color = new Color(Mathf.Lerp(1 ,mC.r, (float) (Mathf.Abs(tO_staggered - 6)* 2 / 12f)), mC.g, mC.b);
-		AI_Wr_script.light.intensity = Mathf.Lerp (0, 2, (float) tO_wLight / (16 * AnimSpd));
-		AI_Wr_script.light.range  = Mathf.Lerp (0, 2, (float) tO_wLight / (16 * AnimSpd));
+		skin.renderer.material.color = new Color(Mathf.Lerp(1 ,mC.r, Mathf.Abs(tO_staggered - 6)* 2 / 12f), mC.g, mC.b);
+		AI_Wr_script.light.intensity = Mathf.Lerp (0, 2, tO_wLight / (16 * AnimSpd));
+		AI_Wr_script.light.range  = Mathf.Lerp (0, 2, tO_wLight / (16 * AnimSpd));
 	}
 	
 	void FixedUpdate() {

@@ -185,7 +185,7 @@ public class Movement : MonoBehaviour {
     }
 
     void AE_WallShield_Start() {
-        _last_wallshield_script = sL_script.Ability_WallShield(facing, (int)mask_floatingLands);
+        _last_wallshield_script = sL_script.Ability_WallShield(facing, mask_floatingLands);
         print("WallInitiated");
     }
 
@@ -431,7 +431,7 @@ public class Movement : MonoBehaviour {
             playerScythe.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14f);
             playerShield.renderer.material.color = Color.Lerp(stagger_Col, mC, Mathf.Abs(tO_staggered - 7) * 2 / 14f);
         }
-        Wr_script.light.intensity = Mathf.Lerp(0, 2, ((float)tO_wLight / (14 * (float)AnimSpd)));
+        Wr_script.light.intensity = Mathf.Lerp(0, 2, tO_wLight / (14 * AnimSpd));
     }
 
     void pl_StatusPhysics() {
@@ -561,7 +561,7 @@ public class Movement : MonoBehaviour {
                     vel.y += -Mathf.Pow(atkSpd_Vel, 2f);
                 }
                 else {
-                    vel.y += -(float)750;
+                    vel.y += -750f;
                     gPull = 214.28572f;
                 }
                 if (Physics.Raycast(transform.position, Vector3.down, out rh, .08f) && rh.collider.tag == "Terrain") {
