@@ -562,7 +562,7 @@ public class Movement : MonoBehaviour {
                 }
                 else {
                     vel.y += -750f;
-                    gPull = 214.28572f;
+                    gPull = 750 / 3.5f;
                 }
                 if (Physics.Raycast(transform.position, Vector3.down, out rh, .08f) && rh.collider.tag == "Terrain") {
                     tO_atkSlash = 0;
@@ -642,7 +642,7 @@ public class Movement : MonoBehaviour {
     void pl_PhysicRaycasts() {
         grounded = false;
         if (tO_jump <= 0) {
-            if (Physics.Raycast(transform.position + Vector3.up * .25f, Vector3.down, out rh, 0.32999998f, mask_floatingLands.value)) {
+            if (Physics.Raycast(transform.position + Vector3.up * .25f, Vector3.down, out rh, .25f + .08f, mask_floatingLands.value)) {
                 airBorne = false;
                 grounded = true;
                 _roofReset = false;
