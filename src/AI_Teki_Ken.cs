@@ -164,8 +164,7 @@ public class AI_Teki_Ken : MonoBehaviour
         HealthDrop = lootPrefabs.transform.FindChild("HealthDrop").gameObject;
         EnergyDrop = lootPrefabs.transform.FindChild("EnergyDrop").gameObject;
 
-        GameObject Cam = GameObject.Find("MainCamera");
-        C_script = Cam.GetComponent("Camera_Stuff") as Camera_Stuff;
+        C_script = GameObject.Find("MainCamera").GetComponent<Camera_Stuff>();
 
         lootDrop_List.Add(EnergyDrop);
         lootDrop_List.Add(HealthDrop);
@@ -173,8 +172,7 @@ public class AI_Teki_Ken : MonoBehaviour
 
         skin = transform.GetChild(0).GetChild(0).gameObject;
 
-        GameObject parent = GameObject.Find("PlayerParent");
-        M_script = parent.GetComponent("Movement") as Movement;
+        M_script = GameObject.Find("PlayerParent").GetComponent<Movement>();
 
         grounded = false;
         tor = gameObject.GetComponent<Animator>();

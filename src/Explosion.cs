@@ -61,9 +61,7 @@ public class Explosion : MonoBehaviour {
 		col.collider.tag == "Teki_Ken"
 		){
 			
-			Vector3 ExpPos = transform.position;
-			
-			col.rigidbody.AddExplosionForce(10,ExpPos,3,1.5f, ForceMode.Impulse);
+			col.rigidbody.AddExplosionForce(10,transform.position,3,1.5f, ForceMode.Impulse);
 			
 			//only get the base collider
 			AI_Teki_Ken h_Script = col.collider.GetComponent(typeof(AI_Teki_Ken)) as AI_Teki_Ken;
@@ -113,9 +111,7 @@ public class Explosion : MonoBehaviour {
 		col.collider.tag == "Teki_Mado"
 		){
 
-		Vector3 ExpPos = transform.position;
-			
-			col.rigidbody.AddExplosionForce(10,ExpPos,3,1.5f, ForceMode.Impulse);
+			col.rigidbody.AddExplosionForce(10,transform.position,3,1.5f, ForceMode.Impulse);
 			
 			//only get the base collider
 			AI_Teki_Mado h_Script = col.collider.GetComponent(typeof(AI_Teki_Mado)) as AI_Teki_Mado;
@@ -164,9 +160,7 @@ public class Explosion : MonoBehaviour {
 			
 		}else if (col.collider.tag == "Player"){
 			
-			Vector3 ExpPos = transform.position;
-			
-			col.rigidbody.AddExplosionForce(10,ExpPos,3,1.5f, ForceMode.Impulse);
+			col.rigidbody.AddExplosionForce(10,transform.position,3,1.5f, ForceMode.Impulse);
 			
 			if (!M_script.hurt){
 				
