@@ -394,11 +394,11 @@ public class AI_Teki_Mado : MonoBehaviour {
 				SetWaypoint();
 				if (Physics.Raycast (transform.position, dest_Vec, out rh)) {
 					
-					GameObject OBJresult_1 = null;
-					GameObject OBJresult_2 = null;
-					if (Physics.Raycast(M_script.transform.position + Vector3.up * 0.25f, Vector3.down, out rh, 15f)) {OBJresult_1 = rh.collider.gameObject;}
-					if (Physics.Raycast(transform.position + Vector3.up * 0.25f, Vector3.down, out rh, 15f)) {OBJresult_2 = rh.collider.gameObject; }
-					if (OBJresult_1 == OBJresult_2) {
+					GameObject player_Land = null;
+					GameObject mado_Land = null;
+					if (Physics.Raycast(M_script.transform.position + Vector3.up * 0.25f, Vector3.down, out rh, 15f)) {player_Land = rh.collider.gameObject;}
+					if (Physics.Raycast(transform.position + Vector3.up * 0.25f, Vector3.down, out rh, 15f)) {mado_Land = rh.collider.gameObject; }
+					if (player_Land == mado_Land) {
 						WayPoint = M_script.transform.position;
 					}
 					

@@ -139,10 +139,10 @@ public class AI_Weapon : MonoBehaviour {
 						M_script.hurt = true;
 				
 						
-						GameObject prshit = Instantiate(obj_Player_Hit_FX, 
+						GameObject Player_Hit_src = Instantiate(obj_Player_Hit_FX, 
 						.5f * (col.transform.position + transform.position), Quaternion.Euler(Vector3.zero))as GameObject;
 						
-						prshit.audio.volume *= CS.Global_SFX_v;
+						Player_Hit_src.audio.volume *= CS.Global_SFX_v;
 				
 						M_script.health_d_v_left += 12.5f;
 						

@@ -99,10 +99,10 @@ public class Portal_ : MonoBehaviour {
 	void SummonStuff(){
 		// The prefab root sits at the origin, and only its first child is moved onto the portal at
 		// z 0 and turned -90° about y.
-		GameObject z = Instantiate(tekiSummonList[Random.Range(0, tekiSummonList.Count)] as GameObject, Vector3.zero, Quaternion.Euler(Vector3.zero)) as GameObject;
+		GameObject teki = Instantiate(tekiSummonList[Random.Range(0, tekiSummonList.Count)] as GameObject, Vector3.zero, Quaternion.Euler(Vector3.zero)) as GameObject;
 		
-		z.transform.GetChild(0).position = new Vector3(transform.position.x, transform.position.y, 0f);
-		z.transform.GetChild(0).rotation = Quaternion.Euler(0f, -90f, 0f);
+		teki.transform.GetChild(0).position = new Vector3(transform.position.x, transform.position.y, 0f);
+		teki.transform.GetChild(0).rotation = Quaternion.Euler(0f, -90f, 0f);
 	}
 
 
